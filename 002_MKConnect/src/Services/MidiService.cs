@@ -33,11 +33,18 @@ namespace MKConnect.Services
 
         /// <summary>
         /// Reopens the devices stored in the registry as soon as the service is built, which also
-        /// rewrites each stored name.
+        /// rewrites each stored name, and listens to each reopened source.
         /// </summary>
         public MidiService()
         {
             Tablets.RestoreConnections();
+            foreach (Tablets tablet in Enum.GetValues(typeof(Tablets)))
+            {
+                if (Tablets.TabletSourceDevice(tablet) != null)
+                {
+                    StartSource(Tablets.TabletSourceDevice(tablet));
+                }
+            }
         }
 
         ~MidiService()
@@ -125,20 +132,24 @@ namespace MKConnect.Services
                     return true;
                 }
 
-                // Source interface openned, so subscribe and enable
-                InputDevice sourceDevice = Tablets.TabletSourceDevice(tablet);
-                // Handlers are attached before StartRecording so the first incoming SysEx is not
-                // missed.
-                sourceDevice.SysExMessageReceived += HandleSysExMessageReceived;
-                sourceDevice.Error += inDevice_Error;
-
                 Logger.Info("ConnectTabletToMidiSource : Source input device created: [{0}]", sourceName);
-                sourceDevice.StartRecording();
+                StartSource(Tablets.TabletSourceDevice(tablet));
 
                 return true;
             }
 
             return false;
+        }
+
+        // Source interface openned, so subscribe and enable
+        void StartSource(InputDevice sourceDevice)
+        {
+            // Handlers are attached before StartRecording so the first incoming SysEx is not
+            // missed.
+            sourceDevice.SysExMessageReceived += HandleSysExMessageReceived;
+            sourceDevice.Error += inDevice_Error;
+
+            sourceDevice.StartRecording();
         }
 
         // destinationName has the format "DeviceID:Name"

@@ -1,0 +1,7 @@
+namespace MKConnect.Model
+{
+    public enum DAWServiceActivityType
+    {
+        Send
+    }
+}

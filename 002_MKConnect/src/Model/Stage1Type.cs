@@ -1,0 +1,7 @@
+namespace MKConnect.Model
+{
+    public enum Stage1Type
+    {
+        stage2 = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace MKConnect.Model
+{
+    public struct WooCommerceResults
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace MKConnect.Services
+{
+    public enum DAWMessageType
+    {
+        stage1,
+        stage2
+    }
+}

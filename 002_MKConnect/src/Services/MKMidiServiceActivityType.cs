@@ -1,0 +1,9 @@
+namespace MKConnect.Services
+{
+    public enum MKMidiServiceActivityType
+    {
+        Receive,
+        Send,
+        Error
+    }
+}
