@@ -17,10 +17,8 @@ namespace Sanford.Multimedia.Midi
         {
             // The command is in the high four bits of the status byte and the channel in the low.
             byte status = (byte)((int)Command | (MidiChannel & 0x0F));
-            // A program change carries one data byte, the other commands two.
-            Result = Command == ChannelCommand.ProgramChange
-                ? new ChannelMessage(new byte[] { status, (byte)Data1 })
-                : new ChannelMessage(new byte[] { status, (byte)Data1, (byte)Data2 });
+            // A program change, the only command here, carries one data byte.
+            Result = new ChannelMessage(new byte[] { status, (byte)Data1 });
         }
     }
 }

@@ -57,7 +57,6 @@ namespace Sanford.Multimedia.Midi
 
         private void Record(FileStream stream)
         {
-            int start = Environment.TickCount;
             byte[] buffer = new byte[4096];
             List<byte> sysEx = null;
             using (stream)
@@ -91,7 +90,7 @@ namespace Sanford.Multimedia.Midi
                         sysEx.Add(buffer[i]);
                         if (buffer[i] == 0xF7)
                         {
-                            Raise(SysExMessageReceived, new SysExMessageEventArgs(new SysExMessage(sysEx.ToArray()), Environment.TickCount - start));
+                            Raise(SysExMessageReceived, new SysExMessageEventArgs(new SysExMessage(sysEx.ToArray()), 0));
                             sysEx = null;
                         }
                     }

@@ -8,11 +8,8 @@ namespace Sanford.Multimedia.Midi
         public SysExMessageEventArgs(SysExMessage message, int timestamp)
         {
             Message = message;
-            Timestamp = timestamp;
         }
 
         public SysExMessage Message { get; }
-
-        public int Timestamp { get; }
     }
 }
