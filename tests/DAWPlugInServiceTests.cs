@@ -90,6 +90,23 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlyThisComputerCanConnect()
+        {
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.2", 55501));
+        }
+
+        [Fact]
+        public void AResetConnectionLeavesTheServiceRunning()
+        {
+            TcpClient client = new TcpClient("127.0.0.1", 55501);
+            client.Client.LingerState = new LingerOption(true, 0);
+            client.Client.Close();
+            Send(new byte[] { 0x01, 0x00, 0x00, 0x00, 0xC3, 0x05, 0x00 });
+
+            Assert.True(TestPorts.WaitFor(() => new FileInfo(tablet1Destination).Length == 2));
+        }
+
+        [Fact]
         public void WithNoTabletDestinationNothingIsSent()
         {
             ConcurrentQueue<EventArgs> midiActivity = new ConcurrentQueue<EventArgs>();

@@ -24,6 +24,9 @@ namespace Tests
             modifyRegistry.Write("tablet1MidiFromName", "Tablet in");
             modifyRegistry.WriteBool("licensed", true);
 
+            Assert.True(modifyRegistry.KeyExists("TABLET1midiFROMname"));
+            Assert.False(modifyRegistry.KeyExists("tablet2MidiFromName"));
+
             Assert.Equal("Tablet in", modifyRegistry.Read("TABLET1midiFROMname"));
             Assert.True(modifyRegistry.ReadBool("Licensed"));
         }

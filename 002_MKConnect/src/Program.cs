@@ -63,7 +63,7 @@ namespace MKConnect
 
         private static void SetIsFirstLaunch(bool isFirstLaunch)
         {
-            if (isFirstLaunch)
+            if (!isFirstLaunch)
             {
                 Microsoft.Win32.Registry.CurrentUser.CreateSubKey(FIRST_LAUNCH_REGISTRY_KEY);
             }

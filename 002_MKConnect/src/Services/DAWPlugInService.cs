@@ -31,7 +31,7 @@ namespace MKConnect.Services
         public void Start()
         {
             IPAddress ipAddress = Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
-            IPEndPoint localEndPoint = new(IPAddress.Any, PORT);
+            IPEndPoint localEndPoint = new(IPAddress.Loopback, PORT);
 
             listeningSocket = new Socket(
                 ipAddress.AddressFamily,
@@ -114,7 +114,17 @@ namespace MKConnect.Services
             StateObject state = (StateObject)ar.AsyncState;
             Socket handler = state.workSocket;
 
-            int bytesRead = handler.EndReceive(ar);
+            int bytesRead;
+            try
+            {
+                bytesRead = handler.EndReceive(ar);
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "Unexpected exception SOCKET EndReceive. Closing session");
+                handler.Close();
+                return;
+            }
 
             if (bytesRead > 0)
             {

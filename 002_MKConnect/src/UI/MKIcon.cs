@@ -102,6 +102,7 @@ namespace MKConnect.UI
                 // window is open takes the else branch and raises the existing window instead of
                 // opening a second one.
                 mkConnect.ShowDialog();
+                mkConnect.Dispose();
                 isMKConnectRunning = false;
                 mkConnect = null;
             }

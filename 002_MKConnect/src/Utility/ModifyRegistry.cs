@@ -20,8 +20,8 @@ namespace MKConnect.Utility
 
         public string Read(string KeyName)
         {
-            RegistryKey loadKey;
-            if ((loadKey = baseRegistryKey.OpenSubKey(subKey, true)) == null)
+            using RegistryKey loadKey = baseRegistryKey.OpenSubKey(subKey, true);
+            if (loadKey == null)
             {
                 return null;
             }
@@ -43,7 +43,8 @@ namespace MKConnect.Utility
 
         public bool KeyExists(string KeyName)
         {
-            if (baseRegistryKey.OpenSubKey(subKey, true) == null)
+            using RegistryKey loadKey = baseRegistryKey.OpenSubKey(subKey, true);
+            if (loadKey?.GetValue(KeyName.ToUpper()) == null)
             {
                 return false;
             }
@@ -55,8 +56,8 @@ namespace MKConnect.Utility
 
         public bool ReadBool(string KeyName)
         {
-            RegistryKey loadKey;
-            if ((loadKey = baseRegistryKey.OpenSubKey(subKey, true)) == null)
+            using RegistryKey loadKey = baseRegistryKey.OpenSubKey(subKey, true);
+            if (loadKey == null)
             {
                 return false;
             }
@@ -122,7 +123,7 @@ namespace MKConnect.Utility
         {
             try
             {
-                RegistryKey Key = baseRegistryKey.CreateSubKey(subKey);
+                using RegistryKey Key = baseRegistryKey.CreateSubKey(subKey);
 
                 // With no kind given, an int is stored as a DWORD, a string as a string, and other
                 // types as their ToString text.
@@ -142,7 +143,7 @@ namespace MKConnect.Utility
         {
             try
             {
-                RegistryKey Key = baseRegistryKey.CreateSubKey(subKey);
+                using RegistryKey Key = baseRegistryKey.CreateSubKey(subKey);
 
                 // A bool is stored as the string "True" or "False", which ReadBool parses back.
                 Key.SetValue(KeyName.ToUpper(), Value);
@@ -160,8 +161,8 @@ namespace MKConnect.Utility
         {
             try
             {
-                RegistryKey key;
-                if ((key = baseRegistryKey.CreateSubKey(subKey)) == null)
+                using RegistryKey key = baseRegistryKey.CreateSubKey(subKey);
+                if (key == null)
                 {
                     return true;
                 }
@@ -182,8 +183,8 @@ namespace MKConnect.Utility
         {
             try
             {
-                RegistryKey loadKey;
-                if ((loadKey = baseRegistryKey.OpenSubKey(subKey)) != null)
+                using RegistryKey loadKey = baseRegistryKey.OpenSubKey(subKey);
+                if (loadKey != null)
                 {
                     return loadKey.SubKeyCount;
                 }
@@ -202,8 +203,8 @@ namespace MKConnect.Utility
         {
             try
             {
-                RegistryKey loadKey;
-                if ((loadKey = baseRegistryKey.OpenSubKey(subKey)) != null)
+                using RegistryKey loadKey = baseRegistryKey.OpenSubKey(subKey);
+                if (loadKey != null)
                 {
                     return loadKey.ValueCount;
                 }
