@@ -11,7 +11,7 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 
 dotnet build tests/Tests.csproj -c Release
-dotnet build 001_MIDIKinetics/example/Example.csproj -c Release
+dotnet build MIDIKinetics/example/Example.csproj -c Release
 
 runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 home=$(mktemp -d)

@@ -14,7 +14,7 @@ namespace MIDIKinetics.Example
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("Usage: dotnet run --project 001_MIDIKinetics/example -- <MIDI bytes in hex>, for example 93 3C 40");
+                Console.WriteLine("Usage: dotnet run --project MIDIKinetics/example -- <MIDI bytes in hex>, for example 93 3C 40");
                 return 1;
             }
 
