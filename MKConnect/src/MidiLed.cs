@@ -31,7 +31,7 @@ namespace MKConnect
             this.source = source;
             this.source.Image = ledOffImage;
             destinationTimer = null;
-            destinationTimer = null;
+            sourceTimer = null;
         }
 
         ~MidiLed()

@@ -118,7 +118,7 @@ namespace MKConnect.Services
             return Tablets.RestoredSourceMidiConnection(tablet);
         }
 
-        // sourceName has the format "DeviceID:Name". True for success
+        // sourceName is the device name, as listed by SourceDeviceNames. True for success
         public bool ConnectTabletToMidiSource(Tablets tablet, string sourceName)
         {
             // The choice is stored by ConnectSource before anything is subscribed.
@@ -126,7 +126,7 @@ namespace MKConnect.Services
             {
                 // ConnectSource anwsered true - but but the selection is "Unassigned"
                 // that is the selection was to have no MIDI and that's OK
-                if (sourceName.Equals("Unassigned"))
+                if (sourceName.Equals(MidiConnection.UnassignedDevice))
                 {
                     // "Unassigned" opens no device, so there is nothing to subscribe to or start.
                     return true;
@@ -152,7 +152,7 @@ namespace MKConnect.Services
             sourceDevice.StartRecording();
         }
 
-        // destinationName has the format "DeviceID:Name"
+        // destinationName is the device name, as listed by DestinationDeviceNames
         public bool ConnectTabletToMidiDestination(Tablets tablet, string destinationName)
         {
             return Tablets.ConnectDestination(tablet, destinationName);
@@ -161,9 +161,7 @@ namespace MKConnect.Services
         public void TestMidi()
         {
             // Test data 
-            byte []main_3 = 		{ 0xF0, 0x00, 0x01, 0x00, 0x04, 0x02, 0x01, 0x00, 252, 0xF7 };
-
-            byte []midiData = main_3;
+            byte []midiData = { 0xF0, 0x00, 0x01, 0x00, 0x04, 0x02, 0x01, 0x00, 252, 0xF7 };
 
             // Simulate MIDI as if it were received
             SysExMessageEventArgs args = new SysExMessageEventArgs(new SysExMessage(midiData), -1);

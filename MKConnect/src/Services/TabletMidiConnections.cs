@@ -54,7 +54,7 @@ namespace MKConnect.Services
             // If it wouldn't open we will store the error
             if (!result)
             {
-                name = "Unassigned";
+                name = MidiConnection.UnassignedDevice;
             }
             // The name is stored whether or not the open worked. On failure "Unassigned"
             // overwrites the stored name, so the next RestoreConnections will not try the failed
@@ -80,7 +80,7 @@ namespace MKConnect.Services
             // If it wouldn't open we will store the error
             if (!result)
             {
-                name = "Unassigned";
+                name = MidiConnection.UnassignedDevice;
             }
             // As with sources, a failed open replaces the stored destination name with
             // "Unassigned".
@@ -150,7 +150,7 @@ namespace MKConnect.Services
                     // has no MIDI destination connection. Bah!
                     tablets[(int)tablet].destinationDeviceName = null;
                     tablets[(int)tablet].destinationDevice = null;
-                    SaveDestinationConnection(tablet, "Unassigned");
+                    SaveDestinationConnection(tablet, MidiConnection.UnassignedDevice);
                 }
             }
 
@@ -170,11 +170,11 @@ namespace MKConnect.Services
             {
                 string restoredName = tablets[(int)tablet].sourceDeviceName;
 
-                List<string> destinationNames = MidiConnection.SourceDeviceNames();
+                List<string> sourceNames = MidiConnection.SourceDeviceNames();
 
-                for (int i = 0; i < destinationNames.Count; ++i)
+                for (int i = 0; i < sourceNames.Count; ++i)
                 {
-                    if (destinationNames[i].Equals(restoredName))
+                    if (sourceNames[i].Equals(restoredName))
                     {
                         logger.Info("Restore Source Tablet [{0}] Name [{1}] ", tablet, restoredName);
                         restoredConnection = i;
@@ -188,7 +188,7 @@ namespace MKConnect.Services
                     // has no MIDI Source connection. Bah!
                     tablets[(int)tablet].sourceDeviceName = null;
                     tablets[(int)tablet].sourceDevice = null;
-                    SaveSourceConnection(tablet, "Unassigned");
+                    SaveSourceConnection(tablet, MidiConnection.UnassignedDevice);
                 }
             }
 
